@@ -41,6 +41,11 @@ public class TitleController : MonoBehaviour {
             if(loadTimer >= 2.0f)
             {
                 ResetStats();
+                // A seed other than -1 makes the run repeatable: same track, same spawns.
+                if (saveState.seed != -1)
+                {
+                    Random.seed = saveState.seed;
+                }
                 Application.LoadLevel("1-1");
             }
         }
