@@ -85,7 +85,7 @@ public static class Scenes
 		// Behind the start, so that a new section comes 2000 to 3000 ahead of the ship.
 		Obj("Road Spawn", new Vector3(0, 0, -3000)).AddComponent<RoadSpawn>().trackSections = new[] { Section() };
 
-		GameObject ship = Obj("Player Ship", new Vector3(0, 2.5f, 0), tag: "Player");
+		GameObject ship = Obj("Player Ship", new Vector3(0, 2.5f, 10), tag: "Player");
 		ship.AddComponent<Renderer>().material.color = new Color(0.8f, 0.8f, 0.8f, 1);
 		ship.AddComponent<AudioSource>().clip = Clips("engine")[0];
 		ship.AddComponent<Rigidbody>();
@@ -118,7 +118,7 @@ public static class Scenes
 		p.fallSpeed = 10;
 		p.heightRecovery = 5;
 
-		GameObject rig = Obj("Camera Rig", new Vector3(0, 5.5f, -10), tag: "cam");
+		GameObject rig = Obj("Camera Rig", new Vector3(0, 5.5f, 0), tag: "cam");
 		ChaseCamera chase = rig.AddComponent<ChaseCamera>();
 		chase.viewTarget = ship.transform;
 		chase.positionAdjust = new Vector3(0, 3, -10);
