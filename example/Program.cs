@@ -106,8 +106,11 @@ public static class Program
 		int pickups = new[] { "health_pu", "gun_pu_01", "gun_pu_02", "speed_boost" }.Sum(t => GameObject.FindGameObjectsWithTag(t).Length);
 		status += string.Format(" | sections={0} bombs={1} turrets={2} pickups={3} shots={4}",
 			Count<SpawnManager>(), Count<Bomb>(), Count<Turret>(), pickups, Count<Projectile>());
-		IEnumerable<string> popups = UnityEngine.Object.FindObjectsOfType<UILabel>()
-			.Where(l => l.transform.parent != null && l.transform.parent.tag == "score_master").Select(l => l.text);
+		string[] popups = Popups();
 		return status + (popups.Any() ? " | popups " + string.Join(" ", popups) : "");
 	}
+
+	/// <summary>The texts of the score popups alive, oldest first.</summary>
+	public static string[] Popups() => UnityEngine.Object.FindObjectsOfType<UILabel>()
+		.Where(l => l.transform.parent != null && l.transform.parent.tag == "score_master").Select(l => l.text).ToArray();
 }

@@ -33,8 +33,7 @@ public abstract class Play
 	protected static GameController Game => Find<GameController>("GameController");
 	protected static float Fade => Find<GUITexture>("Transition").color.a;
 
-	protected static string[] Popups() => Object.FindObjectsOfType<UILabel>()
-		.Where(l => l.transform.parent != null && l.transform.parent.tag == "score_master").Select(l => l.text).ToArray();
+	protected static string[] Popups() => Program.Popups();
 
 	/// <summary>Level "1-1" at the difficulty, its first frames run: the starting sections are down.</summary>
 	protected static void Level(int difficulty = 0)
