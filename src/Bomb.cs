@@ -50,11 +50,12 @@ public class Bomb : MonoBehaviour {
             if (Vector3.Distance(this.gameObject.transform.position, playerPosition.position) <= range)
             {
                 Detonate(true, 0);
+                return;
             }
         }
 
         // Checked after proximity, so a bomb that reaches the player and is also shot down in the
-        // same frame runs both detonations.
+        // same frame only detonates on the player.
         if (health <= 0)
         {
             Detonate(false, 1);
@@ -106,11 +107,9 @@ public class Bomb : MonoBehaviour {
             
         }
 
-        // Points are awarded here and again inside Detonate, each time as pointValue × 2. With the
-        // default of 500 that is 1000 + 1000.
+        // Detonate awards pointValue × 2, with the default of 500 that is 1000.
         if (other.gameObject.tag == "rainbow_proj")
         {
-            gm.AwardPoints(this.pointValue, 2);
             AudioSource.PlayClipAtPoint(hitComfirmSound, this.gameObject.transform.position);
 
             this.Detonate(false, 2);

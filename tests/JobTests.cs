@@ -300,6 +300,7 @@ public class JobTests : Play
 		Do("run 1 space");
 		Assert.Empty(Object.FindObjectsOfType<Bomb>());
 		Assert.Equal(2, Save.enemiesKilled);
+		Assert.Single(Popups(), "(2x!)+500!");
 		Spawn("Bomb", 100);
 		Do("run 3 v=1");
 		Assert.Equal(8, Ship.health);

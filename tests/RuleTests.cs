@@ -67,14 +67,14 @@ public class RuleTests : Play
 	}
 
 	[Fact]
-	public void BombShotDownAsItReachesTheShipDetonatesBothWays()
+	public void BombShotDownAsItReachesTheShipOnlyDetonatesOnTheShip()
 	{
 		Level();
 		Spawn("Bomb", 4).GetComponent<Bomb>().health = 0;
 		Do("run 0.02");
 		Assert.Equal(8, Ship.health);
-		Assert.Equal(1, Save.enemiesKilled);
-		Assert.Equal(new[] { "+500!" }, Popups());
+		Assert.Equal(0, Save.enemiesKilled);
+		Assert.Empty(Popups());
 	}
 
 	[Fact]
