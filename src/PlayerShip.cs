@@ -279,7 +279,7 @@ public class PlayerShip : MonoBehaviour {
             foreach (Transform gun in gunLocations)
             {
 
-                GameObject bullet = Instantiate(projectile[0], gun.position, Quaternion.Euler(this.gameObject.transform.forward)) as GameObject;
+                Instantiate(projectile[0], gun.position, Quaternion.Euler(this.gameObject.transform.forward));
             }
         }
 
@@ -322,7 +322,7 @@ public class PlayerShip : MonoBehaviour {
 
             foreach (Transform gun in gunLocations)
             {
-                GameObject beam = Instantiate(this.projectile[2], gun.position, Quaternion.Euler(this.gameObject.transform.forward)) as GameObject;
+                Instantiate(this.projectile[2], gun.position, Quaternion.Euler(this.gameObject.transform.forward));
             }
 
             this.sfx.PlayOneShot(this.lazerSound[2]);

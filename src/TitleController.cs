@@ -82,8 +82,7 @@ public class TitleController : MonoBehaviour {
     public void UpdateDifficulty(float dif)
     {
         // A slider value from 0 to 1 becomes 0 to 10, e.g. 0.37 gives 3.
-        dif = Mathf.FloorToInt(dif * 10);
-        saveState.difficulty = (int)dif;
+        saveState.difficulty = Mathf.FloorToInt(dif * 10);
     }
 
     public void UpdateSeed(string s)
