@@ -84,8 +84,8 @@ public class Bomb : MonoBehaviour {
         }
 
         //Regardless, destory the object!
-        GameObject particlesOne = Instantiate(explosionParticles, this.gameObject.transform.position + Vector3.up, Quaternion.identity) as GameObject;
-        Destroy(particlesOne, 3.0f);
+        GameObject particles = Instantiate(explosionParticles, this.gameObject.transform.position + Vector3.up, Quaternion.identity) as GameObject;
+        Destroy(particles, 3.0f);
         GameObject particlesSound = Instantiate(explosionSound, this.gameObject.transform.position, Quaternion.identity) as GameObject;
         Destroy(particlesSound, 3.0f);
         Destroy(this.gameObject);

@@ -385,8 +385,8 @@ public class PlayerShip : MonoBehaviour {
         {
             this.rigidbody.useGravity = true;
             this.rigidbody.constraints = RigidbodyConstraints.None;
-            Vector3 randomSpin = new Vector3 (0,-300,2000);
-            this.rigidbody.AddTorque(randomSpin);
+            Vector3 deathSpin = new Vector3 (0,-300,2000);
+            this.rigidbody.AddTorque(deathSpin);
             this.rigidbody.AddForce(Vector3.forward * 5000.0f);
             GameObject.FindGameObjectWithTag("cam").GetComponent<ChaseCamera>().deathCam = true;
             this.appliedForce = true;
