@@ -50,7 +50,7 @@ public class ChaseCamera : MonoBehaviour {
         this.gameObject.transform.eulerAngles = angleAdjust;
         // Unlike Chase, this also follows the target's x, so the camera centres on the wreck as it
         // tumbles sideways.
-        this.gameObject.transform.localPosition = Vector3.Lerp (this.gameObject.transform.localPosition,positionAdjust + new Vector3(viewTarget.transform.position.x,viewTarget.transform.position.y,viewTarget.transform.position.z), Time.deltaTime * 5.0f);
+        this.gameObject.transform.localPosition = Vector3.Lerp (this.gameObject.transform.localPosition,positionAdjust + viewTarget.transform.position, Time.deltaTime * 5.0f);
     }
 
     /// <summary>

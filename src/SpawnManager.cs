@@ -26,7 +26,7 @@ public class SpawnManager : MonoBehaviour
         catch
         {
             Debug.Log("No save object found!");
-        };
+        }
         //spawn  objects
         if(!noSpawning)
         {
